@@ -50,8 +50,8 @@ namespace NCCustomizer.Core.Services
                 using (var zip = ZipFile.Read(fileName))
                 {
                     this._logger.Info("Read tools");
-                    // Must run first: ReadToolbar and ReadMenu resolve MacroRef IDs against
-                    // file.Tools, and any lookup made before this finds nothing.
+                    // Must run first: ReadToolbar, ReadMenu and ReadAccelerators resolve MacroRef
+                    // IDs against file.Tools, and any lookup made before this finds nothing.
                     this.ReadTools(zip["MenuGroup.cui"], file);
                     this._logger.Info("{0} tools was created", file.Tools.Count);
                     this._logger.Info("Read toolbars");
@@ -220,8 +220,8 @@ namespace NCCustomizer.Core.Services
 
             if (element.Attribute("ToolbarVisible") != null)
             {
-                // True only when the attribute reads exactly "hide". Any other value gives false.
-                toolbar.IsVisible = element.Attribute("ToolbarVisible").Value == "hide";
+                // True only when the attribute reads exactly "show". Any other value gives false.
+                toolbar.IsVisible = element.Attribute("ToolbarVisible").Value == "show";
             }
 
             foreach (var item in element.Elements())
@@ -240,6 +240,7 @@ namespace NCCustomizer.Core.Services
                     if (button.IsSeparator)
                     {
                         this._logger.Info("Button is separator");
+                        toolbar.Items.Add(button);
                         this._logger.Info("");
                         continue;
                     }
@@ -418,9 +419,9 @@ namespace NCCustomizer.Core.Services
                     continue;
                 }
 
-                // Shortcut range: n from 500 to 998, or n == 0. For example, "POP0" and "POP501"
-                // match, while "POP999" does not.
-                if (val > 499 && val < 999 || val == 0)
+                // Shortcut range: n from 500 to 999, or n == 0. For example, "POP0" and "POP999"
+                // match, while "POP1000" does not.
+                if (val > 499 && val < 1000 || val == 0)
                 {
                     return alias.Value;
                 }
@@ -580,9 +581,12 @@ namespace NCCustomizer.Core.Services
                                 : keycombo.Attribute("AccelChar").Value);
                         var menuItem = acceleratorElement.Element("MenuItem");
                         var menuMacro = menuItem.Element("MacroRef");
-                        // Stores the raw MacroRef ID, not the resolved command Intername that
-                        // buttons and menu items use.
-                        accelerator.Intername = menuMacro.Attribute("MenuMacroID").Value;
+                        // The MacroRef ID is matched against command UIDs, as for buttons and
+                        // menu items, and the raw ID is kept only when no command matches.
+                        var intername = menuMacro.Attribute("MenuMacroID").Value;
+                        var tool = file.Tools.FirstOrDefault(x => x.Uid.Equals(intername, StringComparison.OrdinalIgnoreCase));
+                        if (tool == null) this._logger.Warn("Command with Intername={0} not found", intername);
+                        accelerator.Intername = tool != null ? tool.Intername : intername;
 
                         file.Accelerators.Add(accelerator);
                         this._logger.Info("");
