@@ -462,9 +462,7 @@ namespace NCCustomizer.Core.Services
                     }
                     else
                     {
-                        // This header uses "StatusBar" with a capital B, while the other status
-                        // bar sections use "Statusbar".
-                        sw.WriteLine(@"[\StatusBar\{0}]", sbi.Uid);
+                        sw.WriteLine(@"[\Statusbar\{0}]", sbi.Uid);
                         sw.WriteLineEx(string.Format("Intername=s{0}", sbi.Intername), !string.IsNullOrEmpty(sbi.Intername));
                         sw.WriteLineEx(string.Format("LbMenu=s{0}", sbi.LbMenu), !string.IsNullOrEmpty(sbi.LbMenu));
                     }
@@ -651,8 +649,7 @@ namespace NCCustomizer.Core.Services
                 sw.WriteLineEx(string.Format("ClassName=s{0}", ctritem.ClassName), !string.IsNullOrEmpty(ctritem.ClassName));
                 sw.WriteLineEx(string.Format("WindowName=s{0}", ctritem.WindowName), !string.IsNullOrEmpty(ctritem.WindowName));
 
-                // Width is written with the s tag here, while toolbar and status bar widths use i.
-                sw.WriteLine("Width=s{0}",ctritem.Width);
+                sw.WriteLine("Width=i{0}",ctritem.Width);
                 sw.WriteLine("FixedWidth=f{0}",ctritem.FixedWidth ? 1 :0);
             }                       
         }
