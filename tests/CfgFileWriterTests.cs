@@ -53,12 +53,14 @@ namespace CuixConverter.Tests
             var menu = new Menu("MN") { IsTopLevel = true };
             menu.Items.Add(new MenuItem("MI_Last") { DisplayName = "Recent", Intername = "lastcommand1" });
             menu.Items.Add(new MenuItem("MI_Line") { DisplayName = "Line", Intername = "ID_Line" });
+            menu.Items.Add(new MenuItem("MI_Free") { DisplayName = "Free", Intername = null });
             file.MainMenus.Add(menu);
 
             var cfg = Cuix.ToCfg(file);
 
             Assert.Equal(new[] { "Intername=slastcommand1" }, Cuix.Section(cfg, @"[\Menu\MN\MI_Last]"));
             Assert.Equal(new[] { "Name=sLine", "Intername=sID_Line" }, Cuix.Section(cfg, @"[\Menu\MN\MI_Line]"));
+            Assert.Equal(new[] { "Name=sFree" }, Cuix.Section(cfg, @"[\Menu\MN\MI_Free]"));
         }
 
         [Fact]

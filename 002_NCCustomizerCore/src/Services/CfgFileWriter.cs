@@ -230,9 +230,8 @@ namespace NCCustomizer.Core.Services
                     }
                     sw.WriteLine(@"{0}\{1}]", menuSectionName, mi.Uid);
                     // The Name is suppressed for items whose Intername starts with "LastCommand",
-                    // whatever the case. mi.Intername is dereferenced here without a null check,
-                    // so a null Intername throws when DisplayName is non-empty.
-                    sw.WriteLineEx(string.Format("Name=s{0}", mi.DisplayName), !string.IsNullOrEmpty(mi.DisplayName) && !mi.Intername.StartsWith("LastCommand", StringComparison.OrdinalIgnoreCase));
+                    // whatever the case. A null Intername counts as empty.
+                    sw.WriteLineEx(string.Format("Name=s{0}", mi.DisplayName), !string.IsNullOrEmpty(mi.DisplayName) && !(mi.Intername ?? string.Empty).StartsWith("LastCommand", StringComparison.OrdinalIgnoreCase));
                     sw.WriteLineEx(string.Format("Intername=s{0}", mi.Intername), !string.IsNullOrEmpty(mi.Intername));
 
                 }
