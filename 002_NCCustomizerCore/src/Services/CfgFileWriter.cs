@@ -279,9 +279,9 @@ namespace NCCustomizer.Core.Services
         {
 
             var toolbars = file.Toolbars.Where(x => x.IsTopLevel);
-            var tools = toolbars as IList<Toolbar> ?? toolbars.ToList();
+            var topLevelToolbars = toolbars as IList<Toolbar> ?? toolbars.ToList();
 
-            if (!tools.Any())
+            if (!topLevelToolbars.Any())
             {
                 _logger.Warn("Missing tollbars");
                 return;
@@ -289,7 +289,7 @@ namespace NCCustomizer.Core.Services
             sw.WriteLine();
             sw.WriteLine(@"[\Toolbars]");
 
-            foreach (var tb in tools)
+            foreach (var tb in topLevelToolbars)
             {
                 _logger.Info("");
                 _logger.Info("Write toolbar with UID={0}", tb.Uid);
@@ -587,43 +587,42 @@ namespace NCCustomizer.Core.Services
                 _logger.Info("");
                 _logger.Info("Write command with UID={0}", cmditem.Uid);
                 sw.WriteLine(@"[\ConfigMan\Commands\{0}]", cmditem.Uid);
-                var c = cmditem;
                 // When the weight is unchanged, it is written as a single integer. Otherwise it is
                 // written as a z-pair of start and current weight. For example, StartWeight 10 and
                 // Weight 25 give "Weight=z10,25".
-                if (c.Weight == c.StartWeight)
+                if (cmditem.Weight == cmditem.StartWeight)
                 {
-                    sw.WriteLine("Weight=i{0}", c.Weight);
+                    sw.WriteLine("Weight=i{0}", cmditem.Weight);
                     _logger.Info("Weight is equals to StartWeight");
                 }
                 else
                 {
-                    sw.WriteLine("Weight=z{0},{1}", c.StartWeight, c.Weight);
+                    sw.WriteLine("Weight=z{0},{1}", cmditem.StartWeight, cmditem.Weight);
                     _logger.Info("Weight doesn't equals to StartWeight");
                 }
 
-                sw.WriteLine("CmdType=i{0}", (int)c.Type);
-                sw.WriteLineEx(string.Format("Caps=s{0}", c.Caps), !string.IsNullOrEmpty(c.Caps));
-                sw.WriteLineEx(string.Format("Intername=s{0}", c.Intername), !string.IsNullOrEmpty(c.Intername));
-                sw.WriteLineEx(string.Format("LocalName=s{0}", c.LocalName), !string.IsNullOrEmpty(c.LocalName));
-                sw.WriteLineEx(string.Format("DispName=s{0}", c.DisplayName), !string.IsNullOrEmpty(c.DisplayName));
-                sw.WriteLineEx(string.Format("StatusText=s{0}", c.StatusText), !string.IsNullOrEmpty(c.StatusText));
-                sw.WriteLineEx(string.Format("TooltipText=s{0}", c.TooltipText), !string.IsNullOrEmpty(c.TooltipText));
-                sw.WriteLineEx(string.Format("BitmapDll=s{0}", c.BitmapDll), !string.IsNullOrEmpty(c.BitmapDll));
-                sw.WriteLineEx(string.Format("Icon=s{0}", c.Icon), !string.IsNullOrEmpty(c.Icon));
+                sw.WriteLine("CmdType=i{0}", (int)cmditem.Type);
+                sw.WriteLineEx(string.Format("Caps=s{0}", cmditem.Caps), !string.IsNullOrEmpty(cmditem.Caps));
+                sw.WriteLineEx(string.Format("Intername=s{0}", cmditem.Intername), !string.IsNullOrEmpty(cmditem.Intername));
+                sw.WriteLineEx(string.Format("LocalName=s{0}", cmditem.LocalName), !string.IsNullOrEmpty(cmditem.LocalName));
+                sw.WriteLineEx(string.Format("DispName=s{0}", cmditem.DisplayName), !string.IsNullOrEmpty(cmditem.DisplayName));
+                sw.WriteLineEx(string.Format("StatusText=s{0}", cmditem.StatusText), !string.IsNullOrEmpty(cmditem.StatusText));
+                sw.WriteLineEx(string.Format("TooltipText=s{0}", cmditem.TooltipText), !string.IsNullOrEmpty(cmditem.TooltipText));
+                sw.WriteLineEx(string.Format("BitmapDll=s{0}", cmditem.BitmapDll), !string.IsNullOrEmpty(cmditem.BitmapDll));
+                sw.WriteLineEx(string.Format("Icon=s{0}", cmditem.Icon), !string.IsNullOrEmpty(cmditem.Icon));
                 // A string BitmapId is written only when it differs from the Intername. Equal to
                 // the Intername, ignoring case, means it is implied. Otherwise a numeric id is
                 // written, unless it is -1, which means none.
-                if (!string.IsNullOrEmpty(c.BitmapId) && !string.Equals(c.BitmapId, c.Intername, StringComparison.OrdinalIgnoreCase))
+                if (!string.IsNullOrEmpty(cmditem.BitmapId) && !string.Equals(cmditem.BitmapId, cmditem.Intername, StringComparison.OrdinalIgnoreCase))
                 {
-                    sw.WriteLine("BitmapId=s{0}", c.BitmapId);
+                    sw.WriteLine("BitmapId=s{0}", cmditem.BitmapId);
                 }
-                else if (c.BitmapIdInt != -1)
+                else if (cmditem.BitmapIdInt != -1)
                 {
-                    sw.WriteLine("BitmapId=i{0}", c.BitmapIdInt);
+                    sw.WriteLine("BitmapId=i{0}", cmditem.BitmapIdInt);
                 }
-                sw.WriteLineEx(string.Format("Keyword=s{0}",c.Keyword), !string.IsNullOrEmpty(c.Keyword));
-                sw.WriteLineEx("IsUserCommand=f1",c.IsUserCommand);
+                sw.WriteLineEx(string.Format("Keyword=s{0}",cmditem.Keyword), !string.IsNullOrEmpty(cmditem.Keyword));
+                sw.WriteLineEx("IsUserCommand=f1",cmditem.IsUserCommand);
                 // The blank line closes every command block, including the last one.
                 sw.WriteLine();
             }
