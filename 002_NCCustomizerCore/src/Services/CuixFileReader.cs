@@ -527,9 +527,7 @@ namespace NCCustomizer.Core.Services
                         if (menuElement != null)
                         {
                             var nameElement = menuElement.Element("Name");
-                            {
-                                if (nameElement != null) menuRef.DisplayName = nameElement.Value;
-                            }
+                            if (nameElement != null) menuRef.DisplayName = nameElement.Value;
                         }
                     }
 
